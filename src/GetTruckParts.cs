@@ -138,8 +138,8 @@ public class GetTruckParts : MonoBehaviour {
 		frontAxleJoint.transform.localPosition = Vector3.zero;
 		frontAxleJoint.transform.localEulerAngles = Vector3.right*90;
 		
-		rightTires[0].transform.localPosition = fWheelStartPos;
-		leftTires[0].transform.localPosition = new Vector3(-fWheelStartPos.x,fWheelStartPos.y,fWheelStartPos.z);
+		rightTires[0].transform.localPosition = rWheelStartPos;
+		leftTires[0].transform.localPosition = new Vector3(-rWheelStartPos.x,rWheelStartPos.y,rWheelStartPos.z);
 		rightTires[0].transform.localEulerAngles = Vector3.zero;
 		leftTires[0].transform.localEulerAngles = Vector3.zero;
 

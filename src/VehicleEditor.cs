@@ -1592,12 +1592,6 @@ public class VehicleEditor : MonoBehaviour
         {
             sounds.PlayOneShot(purchase);
         }
-        else
-        {
-            // Runs during the first half second after load, so a call from Start deactivates this
-            // whole GameObject and stops Update until something reactivates it.
-            gameObject.SetActive(false);
-        }
     }
 
     void updateVehicleInfo(int temp)
