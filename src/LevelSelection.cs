@@ -182,6 +182,7 @@ void Update(){
 					leaderboard.SetActive(true);
 					backButton.SetActive(true);
 					StartCoroutine(onlineScores.GetRank(PlayerPrefs.GetString("UserName"), levelName));
+					StartCoroutine(onlineScores.GetHighScores(levelName, "GetAll", PlayerPrefs.GetString("UserName")));
 				}
 			}
 		}
