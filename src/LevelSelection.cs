@@ -56,11 +56,11 @@ public class LevelSelection : MonoBehaviour {
 	public OnlineScoreHandler onlineScores;
 
 void Start(){
-	levelName = levels[PlayerPrefs.GetInt("CurrentLevel")].name;
+	editorLevels = System.IO.Directory.GetFiles(Application.persistentDataPath + "/", "*.txt");
+	levelName = currentName(PlayerPrefs.GetInt("CurrentLevel"));
 	if(PlayerPrefs.GetInt("SnowMode") ==1 ){
 			levelName += " Winter";
 	}
-	editorLevels = System.IO.Directory.GetFiles(Application.persistentDataPath + "/", "*.txt");
 	Vector3 position = levelButton.transform.position;
 	for (int i = 0; i < levels.Length; i ++){
 		GameObject newButton = Instantiate(levelButton, position, Quaternion.identity) as GameObject;
@@ -222,6 +222,11 @@ public void loadLevel(){
 	buttonScript.loadedLevel();
 }
 	
+// Editor levels are numbered after the built-in levels.
+private string currentName(int level){
+		return level < levels.Length ? levels[level].name : removeExtension(editorLevels[level - levels.Length]);
+}
+
 private string removeExtension(string fileName){
 		fileName = fileName.Replace(Application.persistentDataPath + "/", string.Empty);
 		fileName = fileName.Replace(".txt", string.Empty);
@@ -266,7 +271,7 @@ public void endLevel(){
 	listParent.GetComponent<UIDraggablePanel>().ResetPosition();
 	currentLevelNumber = PlayerPrefs.GetInt("CurrentLevel");
 		
-	levelName = levels[currentLevelNumber].name;
+	levelName = currentName(currentLevelNumber);
 	if(PlayerPrefs.GetInt("SnowMode") == 1){
 			levelName += " Winter";
 	}
@@ -280,7 +285,7 @@ public void endLevel(){
 }
 	
 public void updateScore(){
-		levelName = levels[PlayerPrefs.GetInt("CurrentLevel")].name;
+		levelName = currentName(PlayerPrefs.GetInt("CurrentLevel"));
 		if(PlayerPrefs.GetInt("SnowMode") == 1){
 			levelName += " Winter";
 		}
