@@ -816,7 +816,8 @@ public class VehicleEditor : MonoBehaviour
         {
             cost = bodyKitPrices[partNumber];
             if (truckPartsScript.upgrades[selected].pBody != null &&
-                 truckPartsScript.upgrades[selected].pBody.Contains("," + partNumber.ToString() + ","))
+                 truckPartsScript.upgrades[selected].pBody.Contains("," + partNumber.ToString() + ",")
+                && bodyKitPrices[partNumber] > reinstallPrice)
             {
                 cost = reinstallPrice;
             }
