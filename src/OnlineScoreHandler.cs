@@ -63,8 +63,8 @@ public class OnlineScoreHandler : MonoBehaviour {
 		} else{
 			redoRank = true;
 			string [] info = PlayerPrefs.GetString("FailedUpload" + Level).Split(',');
-			StartCoroutine(UploadScore(PlayerPrefs.GetString("UserName"), Level, float.Parse(info[0]), info[1]));
 			PlayerPrefs.SetString("FailedUpload" + Level, string.Empty );
+			StartCoroutine(UploadScore(PlayerPrefs.GetString("UserName"), Level, float.Parse(info[0]), info[1]));
 		}
 	}
 	
