@@ -45,6 +45,9 @@ namespace UnityEngine {
 			foreach (Coroutine c in coroutines.ToArray()) if (!c.done && c.frame < Time.frameCount && c.owner && c.owner.gameObject.live && (c.ready == null || c.ready())) c.Step();
 			coroutines.RemoveAll(c => c.done || !c.owner || !c.owner.gameObject.live);
 			foreach (MonoBehaviour b in Live(true)) if (b.live) Send(b, "LateUpdate");
+			// Each enabled camera renders: its object's behaviours hear OnPreRender and OnPostRender.
+			foreach (string m in new[] { "OnPreRender", "OnPostRender" })
+				foreach (MonoBehaviour b in Live(true)) if (b.live && b.GetComponent<Camera>() is Camera c && c.enabled) Send(b, m);
 			for (int k; (k = destroys.FindIndex(d => d.due <= Time.t + 1e-6)) >= 0;) { Object o = destroys[k].o; destroys.RemoveAt(k); DestroyNow(o); }
 			if (pendingLoad >= 0) LoadScene(pendingLoad);
 		}
