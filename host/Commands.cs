@@ -143,7 +143,9 @@ public static class Commands {
 	static void Hit(GameObject g, GameObject other, float speed) {
 		Vector3 d = g.transform.position - other.transform.position;
 		if (d == Vector3.zero) d = Vector3.forward;
-		g.SendMessage("OnCollisionEnter", new Collision(other, d.normalized * speed, new ContactPoint(g.transform.position, -d.normalized)), SendMessageOptions.DontRequireReceiver);
+		Collision c = new Collision(other, d.normalized * speed, new ContactPoint(g.transform.position, -d.normalized));
+		g.SendMessage("OnCollisionEnter", c, SendMessageOptions.DontRequireReceiver);
+		g.SendMessage("OnCollisionStay", c, SendMessageOptions.DontRequireReceiver);
 		Step(1);
 	}
 

@@ -45,7 +45,7 @@ public static class Scenes {
 		}
 		for (int i = 0; i < made.Count; i++) foreach (MonoBehaviour b in made[i].GetComponents<MonoBehaviour>()) Fill(b);
 		if (uiCam) {
-			uiCam.transform.position = new Vector3(slot, Row + 200, -50);
+			uiCam.transform.position = new Vector3(slot, Row + 200, -10);
 			uiCam.orthographicSize = Math.Max(300, (slot + 5) * 0.75f);
 		}
 	}
@@ -311,7 +311,7 @@ public static class Scenes {
 
 	// Scene 1: the main menu with the garage, dealer, store, options, pop-ups, coin codes and the menu's level preview.
 	static void Menu() {
-		Add<LightShadowSetting>("Sun").gameObject.AddComponent<Light>();
+		Add<LightShadowSetting>("Sun").gameObject.AddComponent<Light>().shadows = LightShadows.Soft;
 		GetTruckParts gp = Add<GetTruckParts>("TruckParts");
 		Transform uiParent = Obj("UIParent", ui).transform, mainButtons = Obj("mainButtonsParent", uiParent).transform;
 		mainButtons.position = new Vector3(0, 241.9f, 0);
@@ -346,7 +346,6 @@ public static class Scenes {
 		Art("barn"); Transform showroom = Off(Art("showroom")).transform;
 		TorqueRotation turn = Obj("Turntable", showroom, typeof(Rigidbody), typeof(TorqueRotation)).GetComponent<TorqueRotation>();
 		turn.target = turn.GetComponent<Rigidbody>(); turn.force = 1;
-		turn.enabled = false;
 		CoinCode code = Add<CoinCode>("CoinCode", store.transform);
 		code.labelText = Label("codeText", store.transform);
 		code.textBox = Art("codeBox", store.transform);
@@ -411,6 +410,7 @@ public static class Scenes {
 		GameObject sun = Obj("Sun", null, typeof(Light), typeof(LightShadowSetting));
 		At(sun, 0, 30, 0);
 		sun.transform.eulerAngles = new Vector3(90, 0, 0);
+		sun.GetComponent<Light>().shadows = LightShadows.Soft;
 		GameObject ground = Obj("Ground", null, typeof(MeshRenderer), typeof(BoxCollider));
 		At(ground, 0, -1, 0);
 		ground.GetComponent<BoxCollider>().size = new Vector3(400, 1, 400);
@@ -456,7 +456,7 @@ public static class Scenes {
 		Arts(lst, "Snow", "leaderboardButton", "snowFlake", "scrollBar");
 		Label("rank", lst);
 		ls.titleText = Label("title", lst);
-		ls.backButton = Off(Art("backButton", lst));
+		ls.backButton = Art("backButton", lst);
 		LeaderBoardCreator board = Off(Art("leaderboard", lst, typeof(LeaderBoardCreator))).GetComponent<LeaderBoardCreator>();
 		LeaderBoardTile tile = Off(Obj("Tile", board.transform, typeof(LeaderBoardTile))).GetComponent<LeaderBoardTile>();
 		tile.number = Add<UILabel>("number", tile.transform); tile.userName = Add<UILabel>("userName", tile.transform);
