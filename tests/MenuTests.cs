@@ -229,6 +229,7 @@ public class MenuTests : GameTest {
 		Assert.Equal("tire3", Get<MeshFilter>("TireMR").sharedMesh.name);
 		Assert.Equal("tireCollider3", Get<MeshCollider>("TireML").sharedMesh.name);
 		Assert.Equal("leftTire3", Get<MeshFilter>("TireRL").sharedMesh.name);
+		Assert.Equal((new Vector3(1, -0.5f, -1.5f), new Vector3(-1, -0.5f, -1.5f)), (Get("TireRR").transform.localPosition, Get("TireRL").transform.localPosition));
 		TruckControls c = Get<TruckControls>("Truck");
 		Assert.Equal((36f, 2060f), (c.Speed, c.motorForce));
 		Clean();
