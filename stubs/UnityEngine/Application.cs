@@ -74,13 +74,11 @@ namespace UnityEngine {
 		public static void SetInt(string key, int value) => Set(key, value);
 		public static void SetFloat(string key, float value) => Set(key, value);
 		public static void SetString(string key, string value) => Set(key, value ?? "");
-		public static void DeleteAll() { Prefs.Clear(); Save(); }
 	}
 
 	public class WWWForm {
 		internal List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
 		public void AddField(string fieldName, string value) => fields.Add(new KeyValuePair<string, string>(fieldName, value));
-		public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
 	}
 
 	// A real request on a background task; TRUCK_SERVER (host:port) redirects every URL's path to that server.
@@ -91,13 +89,12 @@ namespace UnityEngine {
 		public string error { get; private set; }
 		public bool isDone => done;
 
-		public WWW(string url) : this(url, null) { }
 		public WWW(string url, WWWForm form) {
 			string server = Environment.GetEnvironmentVariable("TRUCK_SERVER");
 			string target = string.IsNullOrEmpty(server) ? url : "http://" + server + new Uri(url).PathAndQuery;
 			Task.Run(async () => {
 				try {
-					HttpResponseMessage r = form == null ? await client.GetAsync(target) : await client.PostAsync(target, new FormUrlEncodedContent(form.fields));
+					HttpResponseMessage r = await client.PostAsync(target, new FormUrlEncodedContent(form.fields));
 					text = await r.Content.ReadAsStringAsync();
 					if (!r.IsSuccessStatusCode) error = (int)r.StatusCode + " " + r.ReasonPhrase;
 				} catch (Exception e) { error = e.Message; }

@@ -24,9 +24,7 @@ namespace UnityEngine {
 
 		// Live objects only: no prefabs, nothing inactive.
 		public static Object[] FindObjectsOfType(Type type) => EngineLoop.objects.Where(g => g.live).SelectMany(g => g.components.Prepend<Object>(g)).Where(type.IsInstanceOfType).ToArray();
-		public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
 		public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
-		public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
 
 		public static Object Instantiate(Object original) => Clone(original, null, null);
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, position, rotation);

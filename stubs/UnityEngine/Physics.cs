@@ -80,7 +80,6 @@ namespace UnityEngine {
 		public Vector3 relativeVelocity;
 		public ContactPoint[] contacts = new ContactPoint[0];
 		public Transform transform => gameObject.transform;
-		public Collision() { }
 		public Collision(GameObject other, Vector3 relativeVelocity, params ContactPoint[] contacts) {
 			gameObject = other; collider = other.GetComponent<Collider>(); rigidbody = other.GetComponent<Rigidbody>();
 			this.relativeVelocity = relativeVelocity; this.contacts = contacts;
