@@ -17,7 +17,7 @@ namespace UnityEngine {
 		public static int targetFrameRate { get; set; } = -1;
 		public static RuntimePlatform platform { get; set; } = Enum.TryParse(Environment.GetEnvironmentVariable("TRUCK_PLATFORM"), out RuntimePlatform p) ? p : RuntimePlatform.WindowsPlayer;
 		public static string persistentDataPath {
-			get { Directory.CreateDirectory(data ??= Environment.GetEnvironmentVariable("TRUCK_DATA_PATH") ?? Path.Combine(Path.GetTempPath(), "trucktrials")); return data; }
+			get { Directory.CreateDirectory(data ??= Environment.GetEnvironmentVariable("TRUCK_DATA_PATH") ?? Path.Combine(Path.GetTempPath(), "truckgame")); return data; }
 			set { data = value; PlayerPrefs.Load(); }
 		}
 		// Only asks for the load; the frame loop does it at the end of the frame.
