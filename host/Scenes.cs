@@ -270,8 +270,9 @@ public static class Scenes {
 		MotorSounds ms = tc.motorSounds = f.GetComponent<MotorSounds>();
 		Rigidbody[] wheels = { rr.GetComponent<Rigidbody>(), rl.GetComponent<Rigidbody>(), fr.GetComponent<Rigidbody>(), fl.GetComponent<Rigidbody>() };
 		tc.wheels = ms.wheels = wheels;
+		tc.steeringHubs = new[] { fr.GetComponent<ConfigurableJoint>(), fl.GetComponent<ConfigurableJoint>() };
 		tc.mainRigidbody = f.GetComponent<Rigidbody>();
-		tc.brakeForce = 5; tc.maxSteeringAngle = 30; tc.throttleFlip = 50; tc.baseAnalogSpeed = 5; tc.lowerCenterOfMass = 0.1f;
+		tc.brakeForce = -5; tc.maxSteeringAngle = 30; tc.throttleFlip = 50; tc.baseAnalogSpeed = 5; tc.lowerCenterOfMass = 0.1f;
 		tc.damageSmokeThreshold = 40; tc.fireThreshold = 120;
 		tc.fire = Off(Art("fire", null, typeof(ParticleSystem)));
 		ms.truckParts = gp; ms.controlScript = tc;
@@ -285,7 +286,7 @@ public static class Scenes {
 		d.hoodMoveUpAmount = 0.02f; d.minDistanceForUpMove = 0.1f; d.hoodUpMax = 1; d.moveAmount = 5;
 		CollisionSounds cs = f.GetComponent<CollisionSounds>();
 		cs.source = f.GetComponent<AudioSource>(); cs.pitchRange = new Vector2(0.9f, 1.1f); cs.volumeMultiplier = 0.1f; cs.ignoreTag = "MainCamera";
-		Obj("BlobShadow", at, typeof(BlobShadow)).GetComponent<BlobShadow>().target = ft;
+		Obj("BlobShadow", ft, typeof(BlobShadow)).GetComponent<BlobShadow>().target = ft;
 		Art("SteeringWheel");
 		return f;
 	}
@@ -360,7 +361,7 @@ public static class Scenes {
 		rate.yes = Art("rateYes", rate.menu.transform); rate.no = Art("rateNo", rate.menu.transform);
 		rate.whatsNewMenu = news.gameObject;
 		SantaSlope promo = Add<SantaSlope>("CrossPromo", ui);
-		promo.menu = Off(Art("promoMenu"));
+		promo.menu = Off(Art("promoMenu", promo.transform));
 		promo.yes = Art("promoYes", promo.menu.transform); promo.no = Art("promoNo", promo.menu.transform);
 		promo.whatsNewMenu = news.gameObject; promo.rateMenu = rate.menu; promo.userNameMenu = Off(Art("userNameMenu"));
 
@@ -371,6 +372,7 @@ public static class Scenes {
 		ve.tirePrices = new[] { 0, 500, 1000, 1500, 2000, 3000, 4000, 5000, 6500, 8000 }; ve.bodyKitPrices = new[] { 0, 2000 };
 		ve.rimPrice = 500; ve.reinstallPrice = 100; ve.baseSize = 1; ve.highlightedSize = 1.2f; ve.highlightedColor = Color.yellow;
 		ve.tutorial3 = t3.gameObject; ve.tutorial4 = t4.gameObject;
+		ve.nonEditorButtons = buttons.Append(gt.Find("editorPlayButton").gameObject).ToArray();
 		GameObject truckBase = Obj("truckBase");
 		GameObject truck = Truck(gp, truckBase.transform);
 		truck.GetComponent<TruckControls>().enabled = false;
@@ -397,6 +399,7 @@ public static class Scenes {
 		la.target = look.transform; la.offset = Vector3.up; la.selectiveLook = Vector3.one;
 		customLook vane = Add<customLook>("Weathervane");
 		vane.target = cam.transform; vane.chooseLook = Vector3.up;
+		At(vane.gameObject, 0, 3, 6);
 
 		MenuButtons mb = Add<MenuButtons>("MenuButtons");
 		mb.buttons = buttons; mb.garageButtons = garage; mb.storeMenu = store; mb.optionsMenu = options;
@@ -514,6 +517,11 @@ public static class Scenes {
 		le.gridSnapSize = 1; le.moveSpeedDamper = 0.05f; le.rotationSensitivity = 1; le.buttonSeperation = 1.5f; le.layerMask = 1 << 9;
 		le.editorCamFollow = Obj("EditorCamFollow").transform;
 		le.editorArrows = Off(Obj("EditorArrows"));
+		// The touch plane behind the whole interface, where a drag orbits the camera.
+		GameObject plane = Obj("camPlane", uiCam.transform, typeof(BoxCollider));
+		At(plane, 0, 0, 11);
+		plane.GetComponent<BoxCollider>().size = new Vector3(4000, 4000, 0.1f);
+		le.camPlane = follow.cameraPlane = plane;
 		string[] axes = { "xCol", "yCol", "zCol" };
 		for (int i = 0; i < 3; i++) {
 			GameObject a = Obj(axes[i], le.editorArrows.transform, typeof(BoxCollider));
@@ -523,7 +531,7 @@ public static class Scenes {
 		}
 		Transform eui = Obj("editorUI", ui).transform;
 		le.editorUI = eui.gameObject;
-		Arts(eui, "rotateButton", "moveButton", "listControlButton", "dynamicButton", "saveButton", "deleteButton", "dupButton", "camPlusButton", "camMinusButton", "dynCheckMark", "camPlane");
+		Arts(eui, "rotateButton", "moveButton", "listControlButton", "dynamicButton", "saveButton", "deleteButton", "dupButton", "camPlusButton", "camMinusButton", "dynCheckMark");
 		Transform save = Off(Obj("saveMenu", eui)).transform, load = Off(Obj("loadMenu", eui)).transform;
 		Arts(save, "saveFileButton", "uploadLevelButton", "saveTextBox");
 		Label("saveLevelText", save);

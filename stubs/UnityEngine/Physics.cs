@@ -35,9 +35,11 @@ namespace UnityEngine {
 		internal virtual Vector3 boxCenter => Vector3.zero;
 		internal virtual Vector3 boxSize => Vector3.one;
 
-		// Slab test in the collider's own space (a unit box unless a BoxCollider says otherwise); a ray starting inside misses.
+		// Slab test in the collider's own space (a unit box unless a BoxCollider says otherwise); a ray starting inside misses, and so does every ray for a box of zero size.
 		internal bool Hit(Vector3 origin, Vector3 dir, out float t, out Vector3 normal) {
 			t = 0; normal = Vector3.zero;
+			Vector3 size = Vector3.Scale(transform.lossyScale, boxSize);
+			if (size.x * size.y * size.z == 0) return false;
 			Vector3 o = transform.InverseTransformPoint(origin), d = transform.InverseTransformPoint(origin + dir) - o;
 			Vector3 c = boxCenter, h = boxSize / 2;
 			float[] os = { o.x - c.x, o.y - c.y, o.z - c.z }, ds = { d.x, d.y, d.z }, hs = { Math.Abs(h.x), Math.Abs(h.y), Math.Abs(h.z) };
