@@ -11,7 +11,7 @@ public static class Commands {
 	public static bool Quitting, Pace = true;
 	static readonly Stopwatch clock = Stopwatch.StartNew();
 	static double next;
-	public const string Usage = "commands: click NAME | key KEY [FRAMES] | type TEXT | wait SECONDS | push NAME VX VY VZ | hit NAME OTHER SPEED | enter NAME OTHER | show NAME | labels | prefs | quit";
+	public const string Usage = "commands: click NAME | drag NAME DX DY [FRAMES] | touch NAME [FRAMES] | key KEY [FRAMES] | type TEXT | wait SECONDS | push NAME VX VY VZ | hit NAME OTHER SPEED | enter NAME OTHER | show NAME | labels | prefs | quit";
 
 	// Starts the engine stand-in afresh at that scene.
 	public static string Begin(int scene) {
@@ -46,10 +46,18 @@ public static class Commands {
 		string rest = line.Substring(w[0].Length).Trim();
 		switch (w[0]) {
 			case "click": Click(rest); break;
+			case "drag":
+				int k = w.Length > 4 && float.TryParse(w[w.Length - 3], out _) ? 3 : 2;
+				Drag(string.Join(" ", w, 1, w.Length - 1 - k), F(w[w.Length - k]), F(w[w.Length - k + 1]), k == 3 ? int.Parse(w[w.Length - 1]) : 10);
+				break;
 			case "key":
+			case "touch":
 				if (w.Length < 2) goto default;
-				bool counted = w.Length > 2 && int.TryParse(w[w.Length - 1], out int n);
-				Key(counted ? string.Join(" ", w, 1, w.Length - 2) : rest, counted ? int.Parse(w[w.Length - 1]) : 1);
+				int n = 1;
+				bool counted = w.Length > 2 && int.TryParse(w[w.Length - 1], out n);
+				string name = counted ? string.Join(" ", w, 1, w.Length - 2) : rest;
+				if (!counted) n = 1;
+				if (w[0] == "key") Key(name, n); else Finger(name, n);
 				break;
 			case "type": Input.SetInputString(rest.Replace("\\b", "\b").Replace("\\n", "\n")); Step(1); break;
 			case "wait": Step((int)Math.Ceiling(F(w[1]) * 60 - 1e-3)); break;
@@ -66,7 +74,7 @@ public static class Commands {
 
 	static float F(string s) { return float.Parse(s, System.Globalization.CultureInfo.InvariantCulture); }
 
-	// Runs frames, each 1/60 s of real time unless Pace is off (replies from the server take real time); bodies keep their velocity (no gravity or contacts), so a pushed body moves until pushed again.
+	// Runs frames, each 1/60 s of real time unless Pace is off (replies from the server take real time); bodies keep their velocity and spin (no gravity or contacts), so a pushed body moves until pushed again. A body carrying other bodies (the truck on its wheels) stands on them and does not turn.
 	static void Step(int frames) {
 		for (int i = 0; i < frames && !Quitting; i++) {
 			if (Pace) {
@@ -74,7 +82,11 @@ public static class Commands {
 				if (next > now) Thread.Sleep(TimeSpan.FromSeconds(next - now));
 				next = Math.Max(now, next) + 1 / 60.0;
 			}
-			foreach (Rigidbody r in Object.FindObjectsOfType<Rigidbody>()) if (!r.isKinematic) r.transform.position += r.velocity * Time.deltaTime;
+			foreach (Rigidbody r in Object.FindObjectsOfType<Rigidbody>()) {
+				if (r.isKinematic) continue;
+				r.transform.position += r.velocity * Time.deltaTime;
+				if (r.angularVelocity != Vector3.zero && r.GetComponentsInChildren<Rigidbody>().Length == 1) r.transform.rotation = Quaternion.AngleAxis(r.angularVelocity.magnitude * Time.deltaTime * Mathf.Rad2Deg, r.angularVelocity) * r.transform.rotation;
+			}
 			EngineLoop.Frame();
 		}
 	}
@@ -94,12 +106,12 @@ public static class Commands {
 		return g;
 	}
 
-	// Presses and releases the mouse over the object, through the first camera that has it on screen and hits it first with its ray.
-	static void Click(string name) {
+	// The screen point over the object, through the first camera that has it on screen and hits it first with its ray; null if no camera shows it.
+	static Vector3? Aim(string verb, string name, out Func<Vector3> aim) {
 		GameObject g = Live(name);
 		BoxCollider box = g.GetComponent<BoxCollider>();
-		Func<Vector3> aim = () => box ? g.transform.TransformPoint(box.center) : g.transform.position;
-		Vector3 p = aim(), at = Vector3.zero;
+		Vector3 p = box ? g.transform.TransformPoint(box.center) : g.transform.position, at = Vector3.zero;
+		aim = () => !g ? p : box ? g.transform.TransformPoint(box.center) : g.transform.position;
 		string note = null;
 		foreach (Camera c in Object.FindObjectsOfType<Camera>()) {
 			Vector3 s = c.WorldToScreenPoint(p);
@@ -108,13 +120,47 @@ public static class Commands {
 			if (note == null || ok) { at = s; note = ok ? "" : " (the ray hits " + (hit.collider ? hit.collider.name : "nothing") + ")"; }
 			if (ok) break;
 		}
-		if (note == null) { Console.WriteLine(name + " is on no camera's screen"); return; }
-		if (note != "") Console.WriteLine("click " + name + note);
+		if (note == null) { Console.WriteLine(name + " is on no camera's screen"); return null; }
+		if (note != "") Console.WriteLine(verb + " " + name + note);
+		return at;
+	}
+
+	// Presses and releases the mouse over the object.
+	static void Click(string name) {
+		if (!(Aim("click", name, out Func<Vector3> aim) is Vector3 at)) return;
+		Vector3 p = aim();
 		Input.SetMousePosition(at);
 		Input.SetMouseButton(0, true);
 		Step(1);
-		if (g && aim() != p) Console.WriteLine(name + " moved during the click; wait for it to settle");
+		if (aim() != p) Console.WriteLine(name + " moved during the click; wait for it to settle");
 		Input.SetMouseButton(0, false);
+		Step(5);
+	}
+
+	// Presses the mouse over the object, moves it by (dx, dy) screen pixels evenly over the frames, and releases.
+	static void Drag(string name, float dx, float dy, int frames) {
+		if (!(Aim("drag", name, out _) is Vector3 at)) return;
+		Input.SetMousePosition(at);
+		Input.SetMouseButton(0, true);
+		Step(1);
+		for (int i = 1; i <= frames; i++) {
+			Input.SetMousePosition(at + new Vector3(dx * i / frames, dy * i / frames, 0));
+			Step(1);
+		}
+		Input.SetMouseButton(0, false);
+		Step(5);
+	}
+
+	// Holds one finger still on the object: Began for a frame, Stationary for the rest, then Ended.
+	static void Finger(string name, int frames) {
+		if (!(Aim("touch", name, out _) is Vector3 at)) return;
+		Touch t = new Touch { position = at, phase = TouchPhase.Began };
+		for (int i = 0; i <= frames; i++) {
+			if (i == frames) t.phase = TouchPhase.Ended; else if (i > 0) t.phase = TouchPhase.Stationary;
+			Input.SetTouches(new[] { t });
+			Step(1);
+		}
+		Input.SetTouches(null);
 		Step(5);
 	}
 
@@ -152,10 +198,10 @@ public static class Commands {
 	static void Show(string name) {
 		GameObject g = Scenes.FindAny(name);
 		if (!g) { Console.WriteLine("no object " + name); return; }
-		Vector3 p = g.transform.position;
-		string s = name + (g.activeInHierarchy ? " active" : g.activeSelf ? " inactive (parent off)" : " inactive") + string.Format(" at ({0:0.##}, {1:0.##}, {2:0.##})", p.x, p.y, p.z);
+		Vector3 p = g.transform.position, r = g.transform.eulerAngles;
+		string s = name + (g.activeInHierarchy ? " active" : g.activeSelf ? " inactive (parent off)" : " inactive") + string.Format(" at ({0:0.##}, {1:0.##}, {2:0.##}) turned ({3:0.#}, {4:0.#}, {5:0.#})", p.x, p.y, p.z, r.x, r.y, r.z);
 		if (g.GetComponent<UILabel>()) s += " text \"" + g.GetComponent<UILabel>().text + "\"";
-		if (g.GetComponent<Rigidbody>()) s += " velocity " + g.GetComponent<Rigidbody>().velocity.magnitude.ToString("0.##");
+		if (g.GetComponent<Rigidbody>()) s += " velocity " + g.GetComponent<Rigidbody>().velocity.magnitude.ToString("0.##") + " spin " + g.GetComponent<Rigidbody>().angularVelocity.magnitude.ToString("0.##");
 		Console.WriteLine(s);
 	}
 

@@ -67,8 +67,29 @@ public class TweenRotation : UITweener {
 }
 
 public class UIDraggablePanel : MonoBehaviour {
-	Vector3 home;
+	Vector3 home, last;
 	bool homeSet;
+	Camera dragCam;
+
+	// A press of the mouse or the first finger on one of the panel's children drags the panel with it; on release a UICenterOnChild recentres it.
+	void Update () {
+		bool finger = Input.touchCount > 0;
+		Vector3 at = finger ? (Vector3)Input.GetTouch(0).position : Input.mousePosition;
+		if (finger ? Input.GetTouch(0).phase == TouchPhase.Began : Input.GetMouseButtonDown(0)) {
+			Center();
+			dragCam = null;
+			foreach (Camera c in FindObjectsOfType<Camera>())
+				if (dragCam == null && c.enabled && Physics.Raycast(c.ScreenPointToRay(at), out RaycastHit hit))
+					for (Transform t = hit.transform.parent; t != null; t = t.parent) if (t == transform) dragCam = c;
+		} else if (dragCam != null) {
+			transform.position += dragCam.ScreenPointToRay(at).origin - dragCam.ScreenPointToRay(last).origin;
+			if (finger ? Input.GetTouch(0).phase == TouchPhase.Ended : !Input.GetMouseButton(0)) {
+				dragCam = null;
+				GetComponent<UICenterOnChild>()?.Recenter();
+			}
+		}
+		last = at;
+	}
 
 	internal Vector3 Center () {
 		if (!homeSet) { home = transform.localPosition; homeSet = true; }
