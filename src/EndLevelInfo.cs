@@ -88,7 +88,7 @@ public class EndLevelInfo : MonoBehaviour {
 		
 
 		System.TimeSpan t = System.TimeSpan.FromSeconds(levelStuffScript.timer);
-		time.text = t.Minutes + ":" + t.Seconds + ":" + t.Milliseconds;
+		time.text = string.Format("{0}:{1}:{2:000}", t.Minutes, t.Seconds, t.Milliseconds);
 		time.GetComponent<TweenScale>().PlayForward();
 		endLevelSounds.PlayOneShot(popIn);
 		
