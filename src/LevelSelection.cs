@@ -263,8 +263,8 @@ private void loadLevelInfo(){
 			conesHit.gameObject.SetActive(false);
 		}
 	StartCoroutine(onlineScores.GetRank(PlayerPrefs.GetString("UserName"), levelName));
-	}
 	SetName();
+	}
 }
 	
 public void endLevel(){
