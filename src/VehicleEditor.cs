@@ -173,7 +173,7 @@ public class VehicleEditor : MonoBehaviour
     /// <summary>
     /// Garage input. Part arrows write the previewed part straight into the selected TruckUpgrades.
     /// currentPart holds the installed value so revertParts can undo a preview that was never paid
-    /// for, and keepPart is set once the part is bought.
+    /// for, and keepPart is set once the part is bought, until an arrow starts the next preview.
     /// </summary>
     void Edit()
     {
@@ -470,6 +470,7 @@ public class VehicleEditor : MonoBehaviour
 
                     //Increase part number up to a maximum
                     partNumber++;
+                    keepPart = false;
                     if (partNumber > partSliderSteps - 1)
                     {
                         partNumber = 0;
@@ -497,6 +498,7 @@ public class VehicleEditor : MonoBehaviour
 
                     //Decrease part number down to a minimum
                     partNumber--;
+                    keepPart = false;
                     if (partNumber < 0)
                     {
                         partNumber = partSliderSteps - 1;
