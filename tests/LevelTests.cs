@@ -76,11 +76,13 @@ public class LevelTests : GameTest {
 		PlayerPrefs.SetString("UserName", user);
 		Level();
 		Drive();
+		Stuff.timer = 6;
 		Arrive();
 		Do("wait 4.5");
 		Assert.Equal(1625, Money);
 		Assert.Equal(("+1000", "+625", "-0", "1625"), (Label("baseCash"), Label("bonusCash"), Label("damageCash"), Label("money")));
 		float t = Stuff.timer;
+		Assert.Matches("^0:6:0[0-9]{2}$", Label("time"));
 		Assert.Equal((t, 0), (PlayerPrefs.GetFloat("MeadowTime"), PlayerPrefs.GetInt("MeadowPenalties")));
 		Until(() => server.Log.Contains("submitscores.php action=SubmitHighscore&UserName=" + user + "&Level=Meadow&Score=" + t + "&Truck=Farmco Rustbucket\n"));
 		Do("click garageButton", "wait 0.5");

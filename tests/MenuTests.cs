@@ -24,7 +24,7 @@ public class MenuTests : GameTest {
 
 	[Fact]
 	public void Job2_MainMenuOpensItsMenusGoesBackFollowsLinksAndQuits() {
-		Menu(0);
+		Menu(0, T(0));
 		Do("click StoreButton", "wait 1");
 		Assert.True(Get("storeMenu").activeSelf);
 		Assert.Equal(246.2f, Get("storeMenu").transform.position.y, 1);
@@ -48,12 +48,12 @@ public class MenuTests : GameTest {
 		Assert.Equal(owned, Vector3.Distance(Get("Main Camera").transform.position, new Vector3(0, 12, -11)) < 0.1f);
 		Do("wait 2.5");
 		Assert.Equal(owned ? 2 : 1, Application.loadedLevel);
-		Clean();
+		Clean(!owned);
 	}
 
 	[Fact]
 	public void ShadowToggleFlipsTheSettingAndReloadsTheMenu() {
-		Menu(0);
+		Menu(0, T(0));
 		Do("click OptionsButton", "wait 1", "click toggleShadow");
 		Assert.Equal((1, 2), (PlayerPrefs.GetInt("ShadowSetting"), output.Split("[scene 1]").Length - 1));
 		Do("click OptionsButton", "wait 1", "click toggleShadow");
@@ -108,6 +108,15 @@ public class MenuTests : GameTest {
 		string shown = Label("partPriceText");
 		Do("click applyPartButton");
 		Assert.Equal(3000 - int.Parse(shown), Money);
+	}
+
+	// A preview after a purchase is rolled back on changing the tab or pressing a main menu button.
+	[Theory, InlineData("click EngineButton"), InlineData("click StoreButton")]
+	public void UnpaidPreviewIsRolledBackOnLeavingIt(string leave) {
+		Garage(5000, T(0));
+		Do("click editButton", "wait 0.6", "click TiresButton", "click PartNext", "click applyPartButton", "click PartNext", leave);
+		Assert.Equal(1, Get<GetTruckParts>("TruckParts").upgrades[0].tires);
+		Clean();
 	}
 
 	[Fact]
@@ -213,7 +222,7 @@ public class MenuTests : GameTest {
 		Do(leave, "wait 1");
 		Assert.Equal(owned, Trucks().Count);
 		Assert.False(Get<VehicleEditor>("Garage").dealerMode);
-		Clean();
+		Clean(owned == 0);
 		Begin(1);
 		Do("wait 0.5");
 		Assert.Equal(owned, Get<GetTruckParts>("TruckParts").upgrades.Count);

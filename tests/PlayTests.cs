@@ -20,8 +20,11 @@ public class PlayTests : GameTest {
 		Do("key left 30");
 		Assert.InRange(c.axis2, -1.1f, -0.9f);
 		Assert.Equal(270 * c.axis2 + 360, Get("SteeringWheel").transform.localEulerAngles.y, 1);
+		Assert.Equal(Quaternion.Euler(30 * -c.axis2, 0, 0), Get<ConfigurableJoint>("TireFL").targetRotation);
 		Do("key down 2");
 		Assert.Equal(0, c.axis1, 2);
+		Do("key down 30");
+		Assert.True(wheel.angularVelocity.magnitude < 0.5f);
 		Do("key r");
 		Assert.Equal((-1, 6f), (c.reverse, wheel.maxAngularVelocity));
 		Do("key up 30");
@@ -134,6 +137,20 @@ public class PlayTests : GameTest {
 		Clean();
 	}
 
+	// Dragging the list up by two buttons centres the third entry, a saved level, which keeps its name and can then be chosen.
+	[Fact]
+	public void LevelThatWasNotCentredIsChosenByDraggingTheList() {
+		File.WriteAllText(Path.Combine(data, "Mine.txt"), "2,1,0,0,5,0,0,0\n");
+		Level();
+		Do("click pauseButton", "wait 0.4", "click changeLevelButton", "wait 0.1");
+		Assert.DoesNotContain("[scene 2]", Do("click Mine"));
+		Do("drag Meadow 0 8", "wait 0.5");
+		Assert.Equal(new[] { "Meadow", "Quarry", "Mine" }, Get("listParent").GetComponentsInChildren<UILabel>().Select(l => l.text));
+		Assert.Contains("[scene 2]", Do("click Mine"));
+		Assert.Equal(2, PlayerPrefs.GetInt("CurrentLevel"));
+		Clean();
+	}
+
 	[Theory, InlineData(null), InlineData("MeadowTime"), InlineData("Meadow WinterTime"), InlineData("DevMode")]
 	public void LevelIsUnlockedByThePreviousLevelsTimeOrDevMode(string key) {
 		if (key == "DevMode") PlayerPrefs.SetInt(key, 1); else if (key != null) PlayerPrefs.SetFloat(key, 20);
@@ -195,15 +212,7 @@ public class PlayTests : GameTest {
 	[Fact]
 	public void EditorRotatesByDraggingAHandleInFiveDegreeSteps() {
 		Editor();
-		Do("click newLevelButton", "click Course", "click StartingPlatform", "click rotateButton");
-		Vector3 s = Get<Camera>("Main Camera").WorldToScreenPoint(Get("yCol").transform.position);
-		Input.SetMousePosition(s);
-		Input.SetMouseButton(0, true);
-		Do("wait 0.016");
-		Input.SetMousePosition(s + new Vector3(37, 0, 0));
-		Do("wait 0.016");
-		Input.SetMouseButton(0, false);
-		Do("wait 0.016");
+		Do("click newLevelButton", "click Course", "click StartingPlatform", "click rotateButton", "drag yCol 37 0 1");
 		Near(new Vector3(270, 325, 0), GameObject.Find("StartingPlatform(Clone)").transform.eulerAngles);
 		Clean();
 	}
