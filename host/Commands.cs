@@ -53,10 +53,9 @@ public static class Commands {
 			case "key":
 			case "touch":
 				if (w.Length < 2) goto default;
-				int n = 1;
-				bool counted = w.Length > 2 && int.TryParse(w[w.Length - 1], out n);
+				bool counted = w.Length > 2 && int.TryParse(w[w.Length - 1], out _);
 				string name = counted ? string.Join(" ", w, 1, w.Length - 2) : rest;
-				if (!counted) n = 1;
+				int n = counted ? int.Parse(w[w.Length - 1]) : 1;
 				if (w[0] == "key") Key(name, n); else Finger(name, n);
 				break;
 			case "type": Input.SetInputString(rest.Replace("\\b", "\b").Replace("\\n", "\n")); Step(1); break;
@@ -110,8 +109,9 @@ public static class Commands {
 	static Vector3? Aim(string verb, string name, out Func<Vector3> aim) {
 		GameObject g = Live(name);
 		BoxCollider box = g.GetComponent<BoxCollider>();
-		Vector3 p = box ? g.transform.TransformPoint(box.center) : g.transform.position, at = Vector3.zero;
+		Vector3 p = Vector3.zero, at = Vector3.zero;
 		aim = () => !g ? p : box ? g.transform.TransformPoint(box.center) : g.transform.position;
+		p = aim();
 		string note = null;
 		foreach (Camera c in Object.FindObjectsOfType<Camera>()) {
 			Vector3 s = c.WorldToScreenPoint(p);
