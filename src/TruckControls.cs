@@ -168,7 +168,7 @@ public class TruckControls : MonoBehaviour {
 				}
 			}
 			
-			throttle(tempTurbo, lerpSpeed);
+			throttle(tempTurbo, baseAnalogSpeed);
 			steering(tempSteering, lerpSpeed);
 		}
 		
@@ -185,9 +185,9 @@ public class TruckControls : MonoBehaviour {
 	
 	//Set the speed variable
 	private void throttle (float speed, float analogSpeed) {
-		// The target is 1.1 times the input, so the axis can pass 1. Example: with deltaTime 0.016
-		// and analogSpeed 5, each frame closes 8% of the gap.
-		axis1 = Mathf.Lerp(axis1, 1.1f * speed, Time.deltaTime * analogSpeed);
+		// The target is 1.1 times the input, so the axis can pass 1, and zero while the truck burns.
+		// Example: with deltaTime 0.016 and analogSpeed 5, each frame closes 8% of the gap.
+		axis1 = Mathf.Lerp(axis1, damageScript.amountOfDamage > fireThreshold ? 0 : 1.1f * speed, Time.deltaTime * analogSpeed);
 	}
 	
 	//Set the steering variable
@@ -210,7 +210,7 @@ public class TruckControls : MonoBehaviour {
 					
 					float currentBrakeForce = brakeForce;
 					
-					if (wheelSpinSpeed < 5 || wheelSpinSpeed > -5) {
+					if (wheelSpinSpeed < 5 && wheelSpinSpeed > -5) {
 						currentBrakeForce = brakeForce * 5;
 					}
 						
