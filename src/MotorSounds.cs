@@ -46,7 +46,7 @@ public class MotorSounds : MonoBehaviour {
 		val/=4;
 		int i1 = 0;
 		for(i1 = 0; i1 < ranges.Length-1; i1++){
-			if (val > ranges[i1] && val < ranges[i1+1]){
+			if (val >= ranges[i1] && val < ranges[i1+1]){
 				break;
 			}
 		}
