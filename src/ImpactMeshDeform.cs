@@ -105,19 +105,21 @@ public void Reset (){
 
 	canDeform = false;
 	deformMesh.mesh.vertices = originalVerts;
-	hoodMesh.mesh.vertices = originalHoodVerts;
+	if(useSeperateHood)hoodMesh.mesh.vertices = originalHoodVerts;
 	
 	deformMesh.mesh.RecalculateBounds();
-	hoodMesh.mesh.RecalculateBounds();
+	if(useSeperateHood)hoodMesh.mesh.RecalculateBounds();
 	
-	System.Array.Copy(originalColor,colorsArray, colorsArray.Length);
+	if(useVertexShader)System.Array.Copy(originalColor,colorsArray, colorsArray.Length);
 	
+	if(useSeperateHood && useVertexShader){
 	System.Array.Copy(originalHoodColor,hoodColorsArray, hoodColorsArray.Length);
 	hoodMesh.mesh.colors = hoodColorsArray;
-	deformMesh.mesh.colors = colorsArray;
+	}
+	if(useVertexShader)deformMesh.mesh.colors = colorsArray;
 	
 	meshVerts = deformMesh.mesh.vertices;
-	hoodVerts = hoodMesh.mesh.vertices;
+	if(useSeperateHood)hoodVerts = hoodMesh.mesh.vertices;
 	
 	amountOfDamage = 0;
 	
