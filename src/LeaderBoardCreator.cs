@@ -46,7 +46,7 @@ public class LeaderBoardCreator : MonoBehaviour {
 	// Scores are times in seconds, shown as the level list shows them.
 	string formatScore(string score){
 		float seconds;
-		if(!float.TryParse(score, out seconds))
+		if(!float.TryParse(score, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds))
 			return score;
 		System.TimeSpan t = System.TimeSpan.FromSeconds(seconds);
 		return string.Format("{0}:{1}:{2:000}", t.Minutes, t.Seconds, t.Milliseconds);

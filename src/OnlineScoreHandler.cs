@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Globalization;
 
 public class OnlineScoreHandler : MonoBehaviour {
 	
@@ -22,7 +23,7 @@ public class OnlineScoreHandler : MonoBehaviour {
 			form.AddField("action","SubmitHighscore");
 			form.AddField("UserName", UserName);
 			form.AddField("Level", Level);
-			form.AddField("Score", Score.ToString());
+			form.AddField("Score", Score.ToString(CultureInfo.InvariantCulture));
 			form.AddField("Truck", Truck);
 			string url = "http://scores.example/TruckTrials2/submitscores.php";
 			WWW test = new WWW(url, form);
@@ -30,7 +31,7 @@ public class OnlineScoreHandler : MonoBehaviour {
 			if(test.error != null){
 				print(test.error);
 				scoreMessage.SetActive(true);
-				PlayerPrefs.SetString("FailedUpload" + Level, Score + "," + Truck );
+				PlayerPrefs.SetString("FailedUpload" + Level, Score.ToString(CultureInfo.InvariantCulture) + "," + Truck );
 				print(PlayerPrefs.GetString("FailedUpload" + Level));
 			}
 			if(redoRank){
@@ -39,7 +40,7 @@ public class OnlineScoreHandler : MonoBehaviour {
 			}
 		} else{
 			scoreMessage.SetActive(true);
-			PlayerPrefs.SetString("FailedUpload" + Level, Score + "," + Truck );
+			PlayerPrefs.SetString("FailedUpload" + Level, Score.ToString(CultureInfo.InvariantCulture) + "," + Truck );
 			print(PlayerPrefs.GetString("FailedUpload" + Level));
 		}
 
@@ -64,7 +65,7 @@ public class OnlineScoreHandler : MonoBehaviour {
 			redoRank = true;
 			string [] info = PlayerPrefs.GetString("FailedUpload" + Level).Split(',');
 			PlayerPrefs.SetString("FailedUpload" + Level, string.Empty );
-			StartCoroutine(UploadScore(PlayerPrefs.GetString("UserName"), Level, float.Parse(info[0]), info[1]));
+			StartCoroutine(UploadScore(PlayerPrefs.GetString("UserName"), Level, float.Parse(info[0], CultureInfo.InvariantCulture), info[1]));
 		}
 	}
 	
@@ -73,6 +74,8 @@ public class OnlineScoreHandler : MonoBehaviour {
 		string getScores = "Loading";
 		string getNames = "Loading";
 		string getTrucks = "Loading";
+		// A failed request leaves no list, so no earlier level's scores are shown.
+		UserNames = null;
 		string url = "http://scores.example/TruckTrials2/retrievescores.php";
 		WWWForm form = new WWWForm();
 		form.AddField("level",Level);
@@ -114,7 +117,7 @@ public class OnlineScoreHandler : MonoBehaviour {
 				}
 			}
 		}
-		if(Action == "GetAll" || UserNames[0] != string.Empty){
+		if(Action == "GetAll" || (UserNames != null && UserNames[0] != string.Empty)){
 			visualBoard.createList();
 		}else{
 			visualBoard.createBlankTile(User);
