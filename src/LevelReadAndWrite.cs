@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.IO;
+using System.Globalization;
 
 /// <summary>
 /// The level scene's loader and saver. It keeps menuLevelLoad's fields, line format and deleteAll.
@@ -31,7 +32,7 @@ public class LevelReadAndWrite : menuLevelLoad {
 				continue;
 			Vector3 pos = levelParent.InverseTransformPoint(go.transform.position);
 			Vector3 rot = go.transform.eulerAngles;
-			text += info.pieceType + "," + info.isDynamic + "," + pos.x + "," + pos.y + "," + pos.z + "," + rot.x + "," + rot.y + "," + rot.z + "\n";
+			text += string.Format(CultureInfo.InvariantCulture, "{0},{1},{2},{3},{4},{5},{6},{7}\n", info.pieceType, info.isDynamic, pos.x, pos.y, pos.z, rot.x, rot.y, rot.z);
 		}
 		File.WriteAllText(path, text);
 		levelInfo = text;
@@ -45,8 +46,8 @@ public class LevelReadAndWrite : menuLevelLoad {
 		while (line != null){
 			string[] currentLine = line.Split(',');
 			int thisPieceType = int.Parse(currentLine[0]);
-			Vector3 pos = new Vector3(float.Parse(currentLine[2]), float.Parse(currentLine[3]), float.Parse(currentLine[4]));
-			Vector3 rot = new Vector3(float.Parse(currentLine[5]), float.Parse(currentLine[6]), float.Parse(currentLine[7]));
+			Vector3 pos = new Vector3(float.Parse(currentLine[2], CultureInfo.InvariantCulture), float.Parse(currentLine[3], CultureInfo.InvariantCulture), float.Parse(currentLine[4], CultureInfo.InvariantCulture));
+			Vector3 rot = new Vector3(float.Parse(currentLine[5], CultureInfo.InvariantCulture), float.Parse(currentLine[6], CultureInfo.InvariantCulture), float.Parse(currentLine[7], CultureInfo.InvariantCulture));
 			GameObject pieceInst = Instantiate(pieces[thisPieceType], pos, Quaternion.Euler(rot)) as GameObject;
 			pieceInst.transform.parent = levelParent;
 			pieceInst.transform.localScale = Vector3.one;

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.IO;
+using System.Globalization;
 
 public class menuLevelLoad : MonoBehaviour {
 
@@ -62,20 +63,20 @@ public void LoadLevel(int levelToLoad){
 			path = Application.persistentDataPath + "/test.txt";
 		
 	}
-		StreamReader fileText = new StreamReader(path);
+		using StreamReader fileText = new StreamReader(path);
 		string line = fileText.ReadLine();
 		
 			while (line != null){
 		
-			// Line format: piece index, dynamic flag, position xyz, rotation xyz. A short line or
-			// unparsable field throws.
+			// Line format: piece index, dynamic flag, position xyz, rotation xyz, with a dot before any
+			// decimals whatever the device's language. A short line or unparsable field throws.
 			string[] currentLine = line.Split(","[0]);
 			
 			int thisPieceType = int.Parse(currentLine[0]);
 			int isDynamic = int.Parse(currentLine[1]);
 			
-			Vector3 pos = new Vector3(float.Parse(currentLine[2]), float.Parse(currentLine[3]), float.Parse(currentLine[4]));
-			Vector3 rot = new Vector3(float.Parse(currentLine[5]), float.Parse(currentLine[6]), float.Parse(currentLine[7]));
+			Vector3 pos = new Vector3(float.Parse(currentLine[2], CultureInfo.InvariantCulture), float.Parse(currentLine[3], CultureInfo.InvariantCulture), float.Parse(currentLine[4], CultureInfo.InvariantCulture));
+			Vector3 rot = new Vector3(float.Parse(currentLine[5], CultureInfo.InvariantCulture), float.Parse(currentLine[6], CultureInfo.InvariantCulture), float.Parse(currentLine[7], CultureInfo.InvariantCulture));
 			
 			GameObject pieceInst  = Instantiate(pieces[thisPieceType], pos, Quaternion.Euler(rot)) as GameObject;
 			
