@@ -249,7 +249,7 @@ public class LevelEditor : MonoBehaviour {
 						newLevel = true;
 						
 					}
-					else if (UIHit.collider.gameObject == loadLevelButton){
+					else if (UIHit.collider.gameObject == loadLevelButton && levels.Length > 0){
 						loadPreMenu.SetActive(false);
 						loadLevelMenu.SetActive(true);
 						displayLevelTitle();
@@ -398,7 +398,7 @@ public class LevelEditor : MonoBehaviour {
 						for (int i = 0; i < pieceButtons.Length; i++){
 							// The button's index is the same as the prefab's index in levelPieces,
 							// because Start stores each button at pieceButtons[d].
-							if (UIHit.collider.gameObject == pieceButtons[i] && hitPieceButton && currentObject == null){
+							if (UIHit.collider.gameObject == pieceButtons[i] && hitPieceButton){
 								Debug.Log ("test");
 								if (currentObject != null){
 									currentObject.GetComponent<MeshRenderer>().material = originMaterial;
@@ -571,10 +571,12 @@ public class LevelEditor : MonoBehaviour {
 		saveScript.publicFileName = saveLevelTitle;
 		saveScript.SaveLevel(Application.persistentDataPath + "/" + saveLevelTitle + ".txt");	
 		uploadLevelButton.SetActive(true);
-		// A new level's index is counted after the built-in levels and the files that already
-		// existed when the editor was opened.
+		// A new level's index is counted after the built-in levels, at its file's place among the
+		// saved files, which are read again so that leaving the editor plays this file.
 		if (newLevel){
-			PlayerPrefs.SetInt("CurrentLevel",levelSelectionScript.levels.Length + levels.Length);	
+			levels = Directory.GetFiles(Application.persistentDataPath + "/","*.txt");
+			currentLevel = Array.IndexOf(levels, Application.persistentDataPath + "/" + saveLevelTitle + ".txt");
+			PlayerPrefs.SetInt("CurrentLevel",levelSelectionScript.levels.Length + currentLevel);	
 		}
 	} 
 	
