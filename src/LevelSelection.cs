@@ -202,7 +202,7 @@ void Update(){
 	}
 	
 	if(Input.GetKeyDown("e")){
-				levelName = levels[currentLevelNumber].name;
+				levelName = currentName(currentLevelNumber);
 				if(PlayerPrefs.GetInt("SnowMode") == 1){
 					levelName += " Winter";
 				}
@@ -244,8 +244,8 @@ private void loadLevelInfo(){
 	currentLevel.GetComponent<UISprite>().color = new Color(1,0.3f,0,1);
 	oldLevel = currentLevel;
 
-	if(currentLevelNumber < levels.Length){
-		levelName = levels[currentLevelNumber].name;
+	if(currentLevelNumber < levelButtons.Count){
+		levelName = currentName(currentLevelNumber);
 		
 		if(PlayerPrefs.GetInt("SnowMode") == 1){
 			levelName += " Winter";
@@ -291,11 +291,14 @@ public void updateScore(){
 		}
 		if(levelStuff.penalties < PlayerPrefs.GetInt(levelName + "Penalties") || timeScore == 0){
 			PlayerPrefs.SetInt(levelName + "Penalties", levelStuff.penalties);
+			// The gold gear is won only by a run without penalties.
+			if(levelStuff.penalties == 0){
 			goldGear.SetActive(true);
 			goldGear.GetComponent<TweenPosition>().PlayForward();
 			goldGear.GetComponent<TweenScale>().PlayForward();
 			goldGear.GetComponent<AudioSource>().PlayDelayed(0.3f);
 			gearBurst.Play(true);
+			}
 		}
 		if(levelStuff.timer < timeScore || timeScore == 0){
 			time.GetComponent<TweenColor>().PlayForward();
@@ -313,6 +316,8 @@ public void advanceLevelSelection(){
 }
 
 private void RemoveLock(){
+	// The last level in the list has no next one to unlock.
+	if(PlayerPrefs.GetInt("CurrentLevel") + 1 < levelButtons.Count)
 	foreach(UnlockAnimation sprite in levelButtons[PlayerPrefs.GetInt("CurrentLevel") + 1].GetComponentsInChildren<UnlockAnimation>()){
 					sprite.Unlock();
 				}
