@@ -209,7 +209,7 @@ public class VehicleEditor : MonoBehaviour
                 }
 
                 //Check for sell button
-                if (hit.collider.gameObject == sellButton)
+                if (hit.collider.gameObject == sellButton && vehicleBrandText.text != "Purchase")
                 {
 
                     //Get selected truck
@@ -281,7 +281,8 @@ public class VehicleEditor : MonoBehaviour
                 {
                     iTween.FadeTo(camFade, iTween.Hash("alpha", 1.0f, "time", .5f));
                     // The 0.6 s delay lets the 0.5 s fade to black finish before the scene is
-                    // swapped.
+                    // swapped. A second click restarts the delay, so only one showroom truck is added.
+                    CancelInvoke("EnableDealer");
                     Invoke("EnableDealer", .6f);
                 }
 
