@@ -69,6 +69,8 @@ public class InGameButtons : MonoBehaviour {
 				paused = true;
 
 				Time.timeScale = 0;
+
+				setButtons();
 			} else {
 				// While paused, Escape acts only if the back button is shown. From the level list
 				// it steps back one view instead of closing the menu.

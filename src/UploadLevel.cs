@@ -19,8 +19,8 @@ public class UploadLevel : MonoBehaviour {
 		
 		WWW upload = new WWW(url,form);
 		yield return upload;
-		// The result is shown on the label. The text turns red on an error, and a later success
-		// does not reset the colour.
+		// The result is shown on the label. The text turns red on an error, and white again on a
+		// later success.
 		if (upload.error != null)
 		{
 		    print(upload.error);
@@ -29,7 +29,7 @@ public class UploadLevel : MonoBehaviour {
 		}
 		else
 		{
-			
+			text.color = Color.white;
 			text.text = "Upload Complete!";
 		}
 	}
