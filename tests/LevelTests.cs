@@ -1,5 +1,6 @@
 // Jobs 7, 8 and 13: a timed run, the end of a level and online scores.
 using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -181,8 +182,10 @@ public class LevelTests : GameTest {
 		Clean();
 	}
 
-	[Theory, InlineData(false), InlineData(true)]
-	public void FailedUploadIsKeptAndSentAgain(bool serverDown) {
+	// A comma before the decimals, as in German, still keeps the time apart from the truck.
+	[Theory, InlineData(false), InlineData(true), InlineData(true, "de-DE")]
+	public void FailedUploadIsKeptAndSentAgain(bool serverDown, string culture = "") {
+		if (culture != "") CultureInfo.CurrentCulture = new CultureInfo(culture);
 		string user = User();
 		PlayerPrefs.SetString("UserName", serverDown ? user : "");
 		if (serverDown) Environment.SetEnvironmentVariable("TRUCK_SERVER", "127.0.0.1:9");
@@ -191,7 +194,7 @@ public class LevelTests : GameTest {
 		Arrive();
 		Do("wait 4.5");
 		Until(() => PlayerPrefs.GetString("FailedUploadMeadow") != "", 5);
-		float t = Stuff.timer;
+		string t = Stuff.timer.ToString(CultureInfo.InvariantCulture);
 		Assert.Equal(t + ",Farmco Rustbucket", PlayerPrefs.GetString("FailedUploadMeadow"));
 		Environment.SetEnvironmentVariable("TRUCK_SERVER", server.Host);
 		PlayerPrefs.SetString("UserName", user);

@@ -1,4 +1,5 @@
 // Jobs 1 to 5, 12, 14 and 15: the splash, the main menu, the garage, the dealer, saved trucks, the menu's level preview, coin codes and pop-ups.
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -217,7 +218,8 @@ public class MenuTests : GameTest {
 	[Theory, InlineData(0, "click dealerButton"), InlineData(1, "click dealerButton"), InlineData(0, "key escape"), InlineData(1, "key escape")]
 	public void LeavingTheDealerWithoutBuyingRemovesThePlaceholder(int owned, string leave) {
 		Garage(0, Enumerable.Repeat(T(2), owned).ToArray());
-		Do("click " + (owned == 0 ? "goToDealer" : "dealerButton"), "wait 1");
+		string enter = "click " + (owned == 0 ? "goToDealer" : "dealerButton");
+		Do(enter, enter, "wait 1"); // a second click during the fade adds no second placeholder
 		Assert.Equal(owned + 1, Get<GetTruckParts>("TruckParts").upgrades.Count);
 		Do(leave, "wait 1");
 		Assert.Equal(owned, Trucks().Count);
@@ -282,13 +284,15 @@ public class MenuTests : GameTest {
 		Clean();
 	}
 
+	// The file's decimals read the same in German.
 	[Fact]
 	public void MenuPreviewKeepsAnEditedTestLevel() {
 		Menu(0);
-		File.WriteAllText(Path.Combine(data, "test.txt"), "4,0,1,2,3,0,0,0\n");
+		File.WriteAllText(Path.Combine(data, "test.txt"), "4,0,1.5,2,3,0,0,0\n");
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		Begin(1);
 		Do("wait 0.1");
-		Assert.Equal("TNT(Clone)", Kids("MenuLevelParent")[0].name);
+		Assert.Equal(("TNT(Clone)", new Vector3(1.5f, 2, 3)), (Kids("MenuLevelParent")[0].name, Kids("MenuLevelParent")[0].localPosition));
 		Clean();
 	}
 

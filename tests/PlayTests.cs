@@ -21,8 +21,10 @@ public class PlayTests : GameTest {
 		Assert.InRange(c.axis2, -1.1f, -0.9f);
 		Assert.Equal(270 * c.axis2 + 360, Get("SteeringWheel").transform.localEulerAngles.y, 1);
 		Assert.Equal(Quaternion.Euler(30 * -c.axis2, 0, 0), Get<ConfigurableJoint>("TireFL").targetRotation);
+		float spin = wheel.angularVelocity.magnitude;
 		Do("key down 2");
 		Assert.Equal(0, c.axis1, 2);
+		Assert.True(wheel.angularVelocity.magnitude > 0.75f * spin); // five times the brake only at low spin
 		Do("key down 30");
 		Assert.True(wheel.angularVelocity.magnitude < 0.5f);
 		Do("key r");
@@ -57,6 +59,10 @@ public class PlayTests : GameTest {
 		Assert.True(c.axis1 < -0.9f);
 		Assert.True(c.axis2 < -0.9f);
 		Assert.Equal(-1, c.reverse);
+		Do("push Truck 0 0 50");
+		Input.SetTouches(new Touch[0]);
+		Do("wait 0.5");
+		Assert.True(Math.Abs(c.axis1) < 0.1f); // released at speed, the throttle still falls
 		Clean();
 	}
 
@@ -67,7 +73,7 @@ public class PlayTests : GameTest {
 		Input.SetKey(KeyCode.UpArrow, true);
 		Do("wait 0.3");
 		TruckControls c = Get<TruckControls>("Truck");
-		Assert.Equal((smoke, fire, fire), (c.damageSmoke.isPlaying, c.fire.activeSelf, c.axis1 < 0.1f));
+		Assert.Equal((smoke, fire, fire), (c.damageSmoke.isPlaying, c.fire.activeSelf, c.axis1 == 0));
 		Assert.Equal(!fire, Get<AudioSource>("EngineSound").enabled);
 		Clean();
 	}
@@ -78,6 +84,7 @@ public class PlayTests : GameTest {
 		Do("click playLevelButton", "wait 0.6");
 		AudioSource s = Get<AudioSource>("EngineSound");
 		Assert.True(s.isPlaying && s.loop);
+		Assert.Equal(0.8f, s.pitch, 2); // at rest, the bottom of the first range
 		Rigidbody[] wheels = Get<TruckControls>("Truck").wheels;
 		foreach (Rigidbody w in wheels) w.angularVelocity = new Vector3(2.5f, 0, 0);
 		Do("wait 1");
@@ -141,11 +148,13 @@ public class PlayTests : GameTest {
 	[Fact]
 	public void LevelThatWasNotCentredIsChosenByDraggingTheList() {
 		File.WriteAllText(Path.Combine(data, "Mine.txt"), "2,1,0,0,5,0,0,0\n");
+		PlayerPrefs.SetFloat("MineTime", 7.25f);
 		Level();
 		Do("click pauseButton", "wait 0.4", "click changeLevelButton", "wait 0.1");
 		Assert.DoesNotContain("[scene 2]", Do("click Mine"));
 		Do("drag Meadow 0 8", "wait 0.5");
 		Assert.Equal(new[] { "Meadow", "Quarry", "Mine" }, Get("listParent").GetComponentsInChildren<UILabel>().Select(l => l.text));
+		Assert.Equal("0:7:250", Label("bestTime"));
 		Assert.Contains("[scene 2]", Do("click Mine"));
 		Assert.Equal(2, PlayerPrefs.GetInt("CurrentLevel"));
 		Clean();
@@ -176,6 +185,13 @@ public class PlayTests : GameTest {
 		Do("click backButton");
 		Assert.Equal("Select Level", Label("title"));
 		Assert.False(Get("leaderboard").activeSelf);
+		// The next level's board, with the server gone, shows none of this level's scores.
+		Environment.SetEnvironmentVariable("TRUCK_SERVER", "127.0.0.1:9");
+		Do("drag Meadow 0 4", "wait 0.5", "click leaderboardButton");
+		Until(() => output.Contains("Error: "));
+		Do("wait 0.1");
+		Assert.Equal("Quarry Highscores", Label("title"));
+		Assert.DoesNotContain(Get("leaderboard").GetComponentsInChildren<LeaderBoardTile>(), t => t.userName.text == "a" + id);
 		Clean();
 	}
 
@@ -205,6 +221,20 @@ public class PlayTests : GameTest {
 		Assert.False(GameObject.Find("StartingPlatform(Clone)(Clone)"));
 		Save("Mine");
 		Assert.Equal("0,1,2,0,0,270,0,0\n", File.ReadAllText(Path.Combine(data, "Mine.txt")));
+		Clean();
+	}
+
+	// With no level saved yet, the load button does nothing; a new level saved under a name is the one played on leaving.
+	[Fact]
+	public void NewLevelSavedWhenNoneWasIsPlayedOnLeaving() {
+		Level();
+		Do("click pauseButton", "wait 0.4", "click editorButton", "wait 0.5", "click loadLevelButton");
+		Assert.False(Get("loadLevelMenu").activeSelf);
+		Do("click newLevelButton", "click Obstacles", "click TNT", "key right 3");
+		Save("Mine");
+		Do("click pauseButton", "wait 0.4", "click editorButton", "wait 0.1");
+		Assert.Equal(2, PlayerPrefs.GetInt("CurrentLevel"));
+		Assert.Equal(new[] { ("TNT(Clone)", new Vector3(2, 0, 0)) }, Kids("Level").Select(t => (t.name, t.localPosition)));
 		Clean();
 	}
 
@@ -311,6 +341,22 @@ public class PlayTests : GameTest {
 		Assert.Equal((plays + 1, 2f), (s.playCount, s.volume));
 		Do("hit Cone(Clone) Truck 5");
 		Assert.Equal((Get("Cone(Clone)").transform.position, 0.5f), (Get("WorldSounds").transform.position, Get<AudioSource>("WorldSounds").volume));
+		Clean();
+	}
+
+	// Without the separate hood or the vertex colours, starting a run still puts the dented body back.
+	[Theory, InlineData(false, true), InlineData(true, false)]
+	public void StartingARunRestoresTheBodyWithoutHoodOrColours(bool hood, bool colours) {
+		Own(0, T(0));
+		Begin(2);
+		ImpactMeshDeform d = Get<ImpactMeshDeform>("Truck");
+		d.useSeperateHood = hood;
+		d.useVertexShader = colours;
+		Do("wait 0.5");
+		Vector3[] before = Get<MeshFilter>("Body0").sharedMesh.vertices;
+		Do("hit Truck Ground 20", "click playLevelButton", "wait 0.1");
+		Assert.Equal(0, d.amountOfDamage);
+		Assert.Equal(before, Get<MeshFilter>("Body0").sharedMesh.vertices);
 		Clean();
 	}
 
