@@ -1,4 +1,4 @@
-// Builds the game's three scenes on the engine stand-in: the project's classes on blank placeholders, with only the values the jobs need set by hand.
+// Builds the game's three scenes on the engine stand-in: the project's classes on blank placeholders, with only the values the game needs set by hand.
 using System;
 using System.Collections.Generic;
 using System.IO;

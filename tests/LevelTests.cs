@@ -1,4 +1,4 @@
-// Jobs 7, 8 and 13: a timed run, the end of a level and online scores.
+// A timed run, the end of a level and online scores.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -9,7 +9,7 @@ public class LevelTests : GameTest {
 	public LevelTests(Server s) : base(s) { }
 
 	[Fact]
-	public void Job7_TimedRunFromPlatformThroughCheckpointsToFinish() {
+	public void TimedRunFromPlatformThroughCheckpointsToFinish() {
 		Level();
 		Assert.Equal(6, Kids("Level").Length);
 		Do("click playLevelButton", "wait 0.5");
@@ -72,7 +72,7 @@ public class LevelTests : GameTest {
 	static string User() => "u" + Guid.NewGuid().ToString("N").Substring(0, 8);
 
 	[Fact]
-	public void Job8_EndOfLevelPaysSavesTheBestUploadsAndGoesToTheGarage() {
+	public void EndOfLevelPaysSavesTheBestUploadsAndGoesToTheGarage() {
 		string user = User();
 		PlayerPrefs.SetString("UserName", user);
 		Level();
@@ -169,7 +169,7 @@ public class LevelTests : GameTest {
 	}
 
 	[Fact]
-	public void Job13_OnlineScoreAndRankAfterARun() {
+	public void OnlineScoreAndRankAfterARun() {
 		string user = User();
 		PlayerPrefs.SetString("UserName", user);
 		Level();

@@ -1,4 +1,4 @@
-// Jobs 1 to 5, 12, 14 and 15: the splash, the main menu, the garage, the dealer, saved trucks, the menu's level preview, coin codes and pop-ups.
+// The splash, the main menu, the garage, the dealer, saved trucks, the menu's level preview, coin codes and pop-ups.
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -9,7 +9,7 @@ public class MenuTests : GameTest {
 	public MenuTests(Server s) : base(s) { }
 
 	[Fact]
-	public void Job1_SplashLoadsTheMenuAfterItsDelay() {
+	public void SplashLoadsTheMenuAfterItsDelay() {
 		Application.targetFrameRate = -1;
 		Begin(0);
 		Do("wait 1.9");
@@ -24,7 +24,7 @@ public class MenuTests : GameTest {
 	}
 
 	[Fact]
-	public void Job2_MainMenuOpensItsMenusGoesBackFollowsLinksAndQuits() {
+	public void MainMenuOpensItsMenusGoesBackFollowsLinksAndQuits() {
 		Menu(0, T(0));
 		Do("click StoreButton", "wait 1");
 		Assert.True(Get("storeMenu").activeSelf);
@@ -63,7 +63,7 @@ public class MenuTests : GameTest {
 	}
 
 	[Fact]
-	public void Job3_GaragePicksATruckAndBuysAPreviewedPart() {
+	public void GaragePicksATruckAndBuysAPreviewedPart() {
 		Garage(5000, T(0), T(1));
 		Assert.Equal("Rustbucket", Label("vehicleNameText"));
 		Do("click TruckRight");
@@ -174,7 +174,7 @@ public class MenuTests : GameTest {
 	}
 
 	[Fact]
-	public void Job4_DealerBrowsesTypesAndBuysWithCoins() {
+	public void DealerBrowsesTypesAndBuysWithCoins() {
 		Garage(10000, T(0));
 		Do("click dealerButton", "wait 1");
 		Assert.Equal("Rustbucket", Label("vehicleNameText"));
@@ -231,7 +231,7 @@ public class MenuTests : GameTest {
 	}
 
 	[Fact]
-	public void Job5_SavedTrucksAreLoadedAndBuiltWithTheThirdAxleForTheSixWheeler() {
+	public void SavedTrucksAreLoadedAndBuiltWithTheThirdAxleForTheSixWheeler() {
 		Own(0, T(0), T(8, tires: 3));
 		PlayerPrefs.SetInt("SelectedVehicle", 1);
 		Begin(1);
@@ -272,7 +272,7 @@ public class MenuTests : GameTest {
 	}
 
 	[Fact]
-	public void Job12_MenuPreviewCopiesTheSampleLevelAndBuildsIt() {
+	public void MenuPreviewCopiesTheSampleLevelAndBuildsIt() {
 		Menu(0);
 		string sample = File.ReadAllText(Path.Combine(Scenes.LevelsFolder, "Sample.txt"));
 		Assert.Equal(sample, File.ReadAllText(Path.Combine(data, "test.txt")));
@@ -297,7 +297,7 @@ public class MenuTests : GameTest {
 	}
 
 	[Fact]
-	public void Job14_CoinCodeAddsItsAmount() {
+	public void CoinCodeAddsItsAmount() {
 		File.WriteAllText(server.Codes, "WELCOME:100\nGIFT:2500\n");
 		Menu(0, T(0));
 		Do("click StoreButton", "wait 1", "click codeBox", "type GI");
@@ -326,7 +326,7 @@ public class MenuTests : GameTest {
 	}
 
 	[Fact]
-	public void Job15_TutorialsChainAndWhatsNewGivesItsGiftOnce() {
+	public void TutorialsChainAndWhatsNewGivesItsGiftOnce() {
 		PlayerPrefs.SetString("UserName", "ann");
 		Menu(0, T(0));
 		Assert.True(Get("Tutorial1").activeSelf);

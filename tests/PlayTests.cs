@@ -1,4 +1,4 @@
-// Jobs 6, 9, 10, 11, 16, 17 and 18: driving, the level list, the pause menu, the level editor, settings, collision effects and the small helpers.
+// Driving, the level list, the pause menu, the level editor, settings, collision effects and the small helpers.
 using System;
 using System.IO;
 using System.Linq;
@@ -9,7 +9,7 @@ public class PlayTests : GameTest {
 	public PlayTests(Server s) : base(s) { }
 
 	[Fact]
-	public void Job6_DrivingThrottleSteerGearSlowMotionAndTheFollowingCamera() {
+	public void DrivingThrottleSteerGearSlowMotionAndTheFollowingCamera() {
 		Level();
 		Do("click playLevelButton", "wait 0.3");
 		TruckControls c = Get<TruckControls>("Truck");
@@ -102,7 +102,7 @@ public class PlayTests : GameTest {
 	}
 
 	[Fact]
-	public void Job10_PauseMenuPausesResumesSwitchesTheCameraAndLeaves() {
+	public void PauseMenuPausesResumesSwitchesTheCameraAndLeaves() {
 		Level();
 		Do("click pauseButton", "wait 0.4");
 		Assert.Equal(0, Time.timeScale);
@@ -130,7 +130,7 @@ public class PlayTests : GameTest {
 	}
 
 	[Fact]
-	public void Job9_LevelListShowsLevelsBestTimeSnowModeAndChoosesALevel() {
+	public void LevelListShowsLevelsBestTimeSnowModeAndChoosesALevel() {
 		PlayerPrefs.SetFloat("MeadowTime", 12.5f);
 		File.WriteAllText(Path.Combine(data, "Mine.txt"), "2,1,0,0,5,0,0,0\n");
 		Level();
@@ -205,7 +205,7 @@ public class PlayTests : GameTest {
 	void Save(string name) => Do("click saveButton", "click saveTextBox", "type " + string.Concat(Enumerable.Repeat("\\b", 9)) + name, "click saveFileButton");
 
 	[Fact]
-	public void Job11_EditorPlacesMovesFlagsCopiesDeletesAndSaves() {
+	public void EditorPlacesMovesFlagsCopiesDeletesAndSaves() {
 		Editor();
 		Assert.False(Get("gameControls").activeSelf);
 		Do("click newLevelButton", "wait 0.1");
@@ -297,7 +297,7 @@ public class PlayTests : GameTest {
 	}
 
 	[Theory, InlineData(true), InlineData(false)]
-	public void Job16_SettingsForSoundMusicSnowAndTabletLayout(bool on) {
+	public void SettingsForSoundMusicSnowAndTabletLayout(bool on) {
 		foreach (string k in new[] { "Sounds", "Music", "SnowMode", "DeviceType" }) PlayerPrefs.SetInt(k, on ? 1 : 0);
 		Application.platform = RuntimePlatform.Android;
 		AudioListener.pause = false;
@@ -326,7 +326,7 @@ public class PlayTests : GameTest {
 	static float Dent(Vector3[] a, Vector3[] b) => a.Zip(b, (x, y) => (x - y).magnitude).Max();
 
 	[Fact]
-	public void Job17_HitDentsAndDarkensTheBodyLiftsTheHoodAndSounds() {
+	public void HitDentsAndDarkensTheBodyLiftsTheHoodAndSounds() {
 		Level();
 		Do("click playLevelButton", "wait 0.3");
 		Vector3[] before = Get<MeshFilter>("Body0").sharedMesh.vertices;
@@ -373,7 +373,7 @@ public class PlayTests : GameTest {
 	}
 
 	[Fact]
-	public void Job18_SmallHelpersGridSolverShadowsAndTheMenuCamerasPath() {
+	public void SmallHelpersGridSolverShadowsAndTheMenuCamerasPath() {
 		Level();
 		Do("click playLevelButton", "wait 0.3");
 		Assert.Equal(9, Kids("EditorGrid").Count(t => t.name == "GridCube(Clone)"));
