@@ -11,6 +11,6 @@ public Transform target;
 	
 	// Update is called once per frame
 	void Update () {
-		transform.eulerAngles =  new Vector3(90, 0, target.eulerAngles.z);;
+		transform.eulerAngles =  new Vector3(90, 0, target.eulerAngles.z);
 	}
 }

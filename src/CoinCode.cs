@@ -84,8 +84,7 @@ public class CoinCode : MonoBehaviour {
 		
 		
 		if(text == string.Empty){
-		string placeholder = string.Empty;
-		text = placeholder;
+		text = string.Empty;
 		}
 		
 		
@@ -121,9 +120,7 @@ public class CoinCode : MonoBehaviour {
         {
              print("No Codes: " + upload.error);
         }else{
-			string tempS = upload.text;
-			
-			codes = tempS.Split(',');
+			codes = upload.text.Split(',');
 			amounts = new int[codes.Length];
 			
 			for(int i = 0; i < codes.Length; i++){

@@ -152,9 +152,9 @@ public class EndLevelInfo : MonoBehaviour {
 		int cash = 0;
 		
 		if(levelSelectScript.timeScore == 0){
-			cash+= (int)levelStuffScript.winCash;
+			cash+= levelStuffScript.winCash;
 		}else{
-			cash+=(int)levelStuffScript.winAgainCash;
+			cash+=levelStuffScript.winAgainCash;
 		}
 		baseCash.text = "+" + cash;
 		int change = cash;
@@ -177,7 +177,7 @@ public class EndLevelInfo : MonoBehaviour {
 		yield return new WaitForSeconds(1);
 		
 		
-		cash-= (Mathf.RoundToInt((float)levelStuffScript.damage * levelStuffScript.damageCashReduction));
+		cash-= (Mathf.RoundToInt(levelStuffScript.damage * levelStuffScript.damageCashReduction));
 		cash = Mathf.Clamp(cash, 0, 1000000);
 		damageCash.text = "-" + Mathf.Abs(cash - change) ;
 		updateMoney(cash, cash - change);

@@ -233,7 +233,6 @@ void OnCollisionEnter (Collision collider) {
 					}
 					
 					if(hoodDistZ <= hoodUpMoveDeformSize && hoodDistZ >= minDistanceForUpMove && hoodVerts[i].z < hoodUpMax){
-						float strengthMultiplier = (hooddist/deformSize);
 						hoodVerts[i] = new Vector3 (hoodVerts[i].x, hoodVerts[i].y , hoodVerts[i].z + (Mathf.Abs(hoodMoveUpAmount * direction.y * tester)));
 
 					}

@@ -94,8 +94,6 @@ public class LevelStuff : MonoBehaviour {
 		if (currentCheckpoint != null && startTimer) {	
 			arrowLook.LookAt(lookAtObject.position);
 			
-			Vector3 rotations = arrowLook.localEulerAngles;
-			
 			arrowUI.eulerAngles = arrowLook.localEulerAngles;
 		}
 

@@ -178,8 +178,7 @@ public class MenuButtons : MonoBehaviour {
 
 	void displayLevelTitle(){
 		string levelName = levelLoadScript.levels[currentLevel].Replace(Application.persistentDataPath+"/", string.Empty);
-		string levelName1 = levelName.Replace(".txt", string.Empty);
-		levelNameText.text = levelName1;
+		levelNameText.text = levelName.Replace(".txt", string.Empty);
 	}
 
 	void startGame(){

@@ -378,11 +378,8 @@ public class VehicleEditor : MonoBehaviour
                         //Enable right arrow
                         truckSelectionButtons[1].SetActive(true);
 
-                        //Get selected vehicle type
-                        int temp = truckPartsScript.upgrades[number].vehicleType;
-
-                        //Temp
-                        updateVehicleInfo(temp);
+                        //Show selected vehicle type
+                        updateVehicleInfo(truckPartsScript.upgrades[number].vehicleType);
 
                         //Get vehicle parts
                         truckPartsScript.GetParts();
@@ -1260,11 +1257,8 @@ public class VehicleEditor : MonoBehaviour
         sellButton.SetActive(false);
         editorPlayButton.SetActive(false);
 
-        //Get saved vehciel in dealer vehicle
-        int temp = truckPartsScript.upgrades[dealerVehicle].vehicleType;
-
-        //Temp
-        updateVehicleInfo(temp);
+        //Show saved vehicle type in dealer vehicle
+        updateVehicleInfo(truckPartsScript.upgrades[dealerVehicle].vehicleType);
 
         //Allow vehicle parts to be displayed
         truckPartsScript.selectTruck = dealerVehicle;
@@ -1430,7 +1424,7 @@ public class VehicleEditor : MonoBehaviour
                     //Get saved vehciel in dealer vehicle
                     truckPartsScript.upgrades[dealerVehicle].vehicleType = typeNumber;
 
-                    //Temp
+                    //Show vehicle type
                     updateVehicleInfo(typeNumber);
 
                     //Get vehicle parts
@@ -1598,13 +1592,13 @@ public class VehicleEditor : MonoBehaviour
         }
     }
 
-    void updateVehicleInfo(int temp)
+    void updateVehicleInfo(int vehicleType)
     {
 
         //Set truck vehicle information
-        vehicleBrandText.text = truckPartsScript.Bodies[temp].GetComponent<TruckStats>().manufacturer;
-        vehicleNameText.text = truckPartsScript.Bodies[temp].GetComponent<TruckStats>().name;
-        vehicleCostText.text = truckPartsScript.Bodies[temp].GetComponent<TruckStats>().price.ToString();
+        vehicleBrandText.text = truckPartsScript.Bodies[vehicleType].GetComponent<TruckStats>().manufacturer;
+        vehicleNameText.text = truckPartsScript.Bodies[vehicleType].GetComponent<TruckStats>().name;
+        vehicleCostText.text = truckPartsScript.Bodies[vehicleType].GetComponent<TruckStats>().price.ToString();
 
     }
 }

@@ -3,10 +3,6 @@ using UnityEngine;
 public class WireFrameTest : MonoBehaviour
 {
 
-    public WireFrameTest()
-    {
-    }
-
     /// <summary>
     /// Wireframe is switched on only for this camera's render and turned off afterwards so other
     /// cameras draw normally.
