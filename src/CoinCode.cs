@@ -124,9 +124,9 @@ public class CoinCode : MonoBehaviour {
 			amounts = new int[codes.Length];
 			
 			for(int i = 0; i < codes.Length; i++){
-			string[] temp = codes[i].Split(':');
-			codes[i] = temp[0];
-			amounts[i] = int.Parse(temp[1]);
+			string[] pair = codes[i].Split(':');
+			codes[i] = pair[0];
+			amounts[i] = int.Parse(pair[1]);
 			}
 		}
 		

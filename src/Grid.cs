@@ -11,8 +11,8 @@ public class Grid : MonoBehaviour {
 		for (int j = 0; j < gridZ; j++){
 			for (int i = 0; i < gridX; i++){
 				
-				GameObject cubeSPawn = Instantiate (cube, new Vector3(startPos.x + i * gridSpacing, startPos.y, startPos.z + j * gridSpacing),Quaternion.identity) as GameObject;
-				cubeSPawn.transform.parent = transform;
+				GameObject cubeSpawn = Instantiate (cube, new Vector3(startPos.x + i * gridSpacing, startPos.y, startPos.z + j * gridSpacing),Quaternion.identity) as GameObject;
+				cubeSpawn.transform.parent = transform;
 			}
 		}
 	}

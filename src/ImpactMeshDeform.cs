@@ -145,21 +145,21 @@ void OnCollisionEnter (Collision collider) {
 				impact = (nonRigidbodyMultiplyer * strength);
 			}
 			
-			foreach(ContactPoint collision in collider.contacts){
+			foreach(ContactPoint contact in collider.contacts){
 				
-				contactPoint = collision.point;
+				contactPoint = contact.point;
 				
 				if(useParticles){
-					particles[0].transform.position = collision.point;
+					particles[0].transform.position = contact.point;
 					foreach(ParticleSystem ps in particles){
 						ps.Emit(Mathf.RoundToInt(collider.relativeVelocity.magnitude));
 					}
 				}		
 				
-				Vector3 transformPoint = thisTransform.InverseTransformPoint(collision.point);
+				Vector3 transformPoint = thisTransform.InverseTransformPoint(contact.point);
 				Vector3 direction = thisTransform.InverseTransformDirection(collider.relativeVelocity);
-				float dir = collider.relativeVelocity.magnitude;
-				amountOfDamage += dir;
+				float impactSpeed = collider.relativeVelocity.magnitude;
+				amountOfDamage += impactSpeed;
 				for(int i = 0; i < amountOfVerts; i ++){			
 					float dist = Vector3.Distance(transformPoint, meshVerts[i]);
 		
@@ -185,7 +185,7 @@ void OnCollisionEnter (Collision collider) {
 					meshVerts[i] = new Vector3 (meshVerts[i].x - (direction.x * partial * x), meshVerts[i].y - (direction.y * partial * y) , meshVerts[i].z - (direction.z * partial * z));
 				
 					if(useVertexShader){
-						colorsArray[i] = new Color(colorsArray[i].r - (dir/45), 0,0, 0);
+						colorsArray[i] = new Color(colorsArray[i].r - (impactSpeed/45), 0,0, 0);
 					}
 					
 					}
@@ -195,7 +195,7 @@ void OnCollisionEnter (Collision collider) {
 						
 				if(useSeperateHood){
 					
-					Vector3 hoodPoint = hoodMesh.transform.InverseTransformPoint(collision.point);
+					Vector3 hoodPoint = hoodMesh.transform.InverseTransformPoint(contact.point);
 					
 					iTween.RotateTo(hoodMesh.gameObject, iTween.Hash("x", -Mathf.Abs(moveAmount*direction.y), "isLocal", true, "easeType", "easeOutSine", "time", 0.2f, "OnCompleteTarget", gameObject, "OnComplete", "returnHood"));
 					float farDistX = 0;
@@ -209,18 +209,18 @@ void OnCollisionEnter (Collision collider) {
 						farDistX = hoodDistX;
 					}
 										
-					float tester = 0;
+					float upMoveWeight = 0;
 						if(farthestHoodX == 0){
-							tester = (hoodUpMoveDeformSize - (hoodDistX/hoodUpMoveDeformSize)) + 0.2f;
+							upMoveWeight = (hoodUpMoveDeformSize - (hoodDistX/hoodUpMoveDeformSize)) + 0.2f;
 						}else{
-							tester = (hoodDistX/farthestHoodX);
-							if( tester > 0.5f){
-							tester = 1 - tester;
+							upMoveWeight = (hoodDistX/farthestHoodX);
+							if( upMoveWeight > 0.5f){
+							upMoveWeight = 1 - upMoveWeight;
 							}
 							
-							tester*=2;
+							upMoveWeight*=2;
 						}
-						tester = Mathf.Clamp(tester, 0, 1);
+						upMoveWeight = Mathf.Clamp(upMoveWeight, 0, 1);
 						
 					if(hooddist <= deformSize){
 						float strengthMultiplier = (hooddist/deformSize);
@@ -228,12 +228,12 @@ void OnCollisionEnter (Collision collider) {
 						hoodVerts[i] = new Vector3 (hoodVerts[i].x - (direction.x * partial), hoodVerts[i].y - (direction.y * partial) , hoodVerts[i].z - (direction.z * partial));
 					
 					if(useVertexShader){
-						hoodColorsArray[i] = new Color(hoodColorsArray[i].r - (dir/45), 0,0, 0);
+						hoodColorsArray[i] = new Color(hoodColorsArray[i].r - (impactSpeed/45), 0,0, 0);
 					}
 					}
 					
 					if(hoodDistZ <= hoodUpMoveDeformSize && hoodDistZ >= minDistanceForUpMove && hoodVerts[i].z < hoodUpMax){
-						hoodVerts[i] = new Vector3 (hoodVerts[i].x, hoodVerts[i].y , hoodVerts[i].z + (Mathf.Abs(hoodMoveUpAmount * direction.y * tester)));
+						hoodVerts[i] = new Vector3 (hoodVerts[i].x, hoodVerts[i].y , hoodVerts[i].z + (Mathf.Abs(hoodMoveUpAmount * direction.y * upMoveWeight)));
 
 					}
 					

@@ -228,16 +228,16 @@ public class LevelEditor : MonoBehaviour {
 						}
 					}
 					else if (UIHit.collider.gameObject == camPlusButton){
-						float o = camScript.offset.z;
-						o -= 2f;
-						o = Mathf.Clamp (o,-26,-6);
-						camScript.offset = new Vector3(camScript.offset.x, camScript.offset.y, o);
+						float zoom = camScript.offset.z;
+						zoom -= 2f;
+						zoom = Mathf.Clamp (zoom,-26,-6);
+						camScript.offset = new Vector3(camScript.offset.x, camScript.offset.y, zoom);
 					}
 					else if (UIHit.collider.gameObject == camMinusButton){
-						float p = camScript.offset.z;
-						p += 2f;
-						p = Mathf.Clamp (p,-26,-6);
-						camScript.offset = new Vector3(camScript.offset.x, camScript.offset.y, p);
+						float zoom = camScript.offset.z;
+						zoom += 2f;
+						zoom = Mathf.Clamp (zoom,-26,-6);
+						camScript.offset = new Vector3(camScript.offset.x, camScript.offset.y, zoom);
 					}
 					
 					// ****************** saving and loading ****************
@@ -548,9 +548,8 @@ public class LevelEditor : MonoBehaviour {
 	void displayLevelTitle(){
 		// This turns a full path into the bare level name by removing the data folder prefix and
 		// the .txt extension.
-		string t = levels[currentLevel].Replace(Application.persistentDataPath + "/","");
-		string q = t.Replace(".txt","");
-		loadLevelText.text = q;
+		string fileName = levels[currentLevel].Replace(Application.persistentDataPath + "/","");
+		loadLevelText.text = fileName.Replace(".txt","");
 	}
 	
 	void setDynCheckMark(){
@@ -590,13 +589,13 @@ public class LevelEditor : MonoBehaviour {
 		
 		saveScript.deleteAll();
 		saveScript.editorLoad = true;
-		string t = levels[currentLevel].Replace(Application.persistentDataPath + "/","");
-		string q = t.Replace(".txt","");
-		saveScript.publicFileName = q;
+		string fileName = levels[currentLevel].Replace(Application.persistentDataPath + "/","");
+		string levelName = fileName.Replace(".txt","");
+		saveScript.publicFileName = levelName;
 		saveScript.LoadEditorLevel(levels[currentLevel]);
 		// Editor levels are numbered after the built-in levels in the shared CurrentLevel index.
 		PlayerPrefs.SetInt("CurrentLevel",levelSelectionScript.levels.Length + currentLevel);
-		saveLevelTitle = q;	
+		saveLevelTitle = levelName;	
 	}
 	
 	

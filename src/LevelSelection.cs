@@ -66,13 +66,13 @@ void Start(){
 		GameObject newButton = Instantiate(levelButton, position, Quaternion.identity) as GameObject;
 		newButton.transform.parent = levelButton.transform.parent;
 		
-		UILabel tempLabel = null;
+		UILabel nameLabel = null;
 		foreach(UILabel label in newButton.GetComponentsInChildren<UILabel>()){
 				if(label.name == "LevelName"){
-					tempLabel = label;
+					nameLabel = label;
 				}
 		}
-		tempLabel.text = levels[i].name;
+		nameLabel.text = levels[i].name;
 		
 		
 		position -= (Vector3.up) * levelButtonSize;
@@ -90,13 +90,13 @@ void Start(){
 			GameObject newButton = Instantiate(levelButton, position, Quaternion.identity) as GameObject;
 			newButton.transform.parent = levelButton.transform.parent;
 			
-			UILabel tempLabel = null;
+			UILabel nameLabel = null;
 			foreach(UILabel label in newButton.GetComponentsInChildren<UILabel>()){
 					if(label.name == "LevelName"){
-						tempLabel = label;
+						nameLabel = label;
 					}
 			}
-			tempLabel.text = removeExtension(editorLevels[i]);
+			nameLabel.text = removeExtension(editorLevels[i]);
 			
 			position -= (Vector3.up) * levelButtonSize;
 			levelButtons.Add(newButton);

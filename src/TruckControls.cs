@@ -140,8 +140,8 @@ public class TruckControls : MonoBehaviour {
 		else {
 			// Rebuilt from all touches each frame. A later touch on a button overrides an earlier
 			// one.
-			int tempTurbo = 0;
-			int tempSteering = 0;
+			int touchThrottle = 0;
+			int touchSteering = 0;
 			
 			for (int i = 0; i < Input.touchCount; i++) {
 				Ray ray = UICam.ScreenPointToRay(Input.GetTouch(i).position);
@@ -155,21 +155,21 @@ public class TruckControls : MonoBehaviour {
                 	}
 					
 					if (hit.collider.gameObject == buttons[0]) {
-						tempTurbo = reverse;
+						touchThrottle = reverse;
 					} else if (hit.collider.gameObject == buttons[1]) {
 						brake();
 					}
 					
 					if (hit.collider.gameObject == buttons[2]) {
-						tempSteering = 1;
+						touchSteering = 1;
 					} else if (hit.collider.gameObject == buttons[3]) {
-						tempSteering = -1;
+						touchSteering = -1;
 					}
 				}
 			}
 			
-			throttle(tempTurbo, baseAnalogSpeed);
-			steering(tempSteering, lerpSpeed);
+			throttle(touchThrottle, baseAnalogSpeed);
+			steering(touchSteering, lerpSpeed);
 		}
 		
 		//Rotate the steering hubs the amount of hard left and hard right

@@ -427,10 +427,10 @@ public class VehicleEditor : MonoBehaviour
                         setParts();
 
                         //Set buttons down
-                        foreach (GameObject editButton in partTypeButtons)
+                        foreach (GameObject partButton in partTypeButtons)
                         {
-                            editButton.transform.localScale = Vector3.one * baseSize;
-                            editButton.GetComponent<UIWidget>().color = Color.white;
+                            partButton.transform.localScale = Vector3.one * baseSize;
+                            partButton.GetComponent<UIWidget>().color = Color.white;
                         }
 
                         //Set this button to highlighted
@@ -627,10 +627,10 @@ public class VehicleEditor : MonoBehaviour
                             setColors();
 
                             //Set buttons down
-                            foreach (GameObject editButton in partTypeButtons)
+                            foreach (GameObject partButton in partTypeButtons)
                             {
-                                editButton.transform.localScale = Vector3.one * baseSize;
-                                editButton.GetComponent<UIWidget>().color = Color.white;
+                                partButton.transform.localScale = Vector3.one * baseSize;
+                                partButton.GetComponent<UIWidget>().color = Color.white;
                             }
 
                             //Revert color button back to normal
@@ -652,10 +652,10 @@ public class VehicleEditor : MonoBehaviour
                             editPart = 10;
 
                             //Set buttons down
-                            foreach (GameObject editButton in partTypeButtons)
+                            foreach (GameObject partButton in partTypeButtons)
                             {
-                                editButton.transform.localScale = Vector3.one * baseSize;
-                                editButton.GetComponent<UIWidget>().color = Color.white;
+                                partButton.transform.localScale = Vector3.one * baseSize;
+                                partButton.GetComponent<UIWidget>().color = Color.white;
                             }
                         }
                     }
@@ -1478,12 +1478,12 @@ public class VehicleEditor : MonoBehaviour
                 else if (hit.collider.gameObject == purchaseVehicleCash)
                 {
                     //Product index is the vehicle type offset by 7
-                    int _product = truckPartsScript.upgrades[dealerVehicle].vehicleType - 7;
+                    int product = truckPartsScript.upgrades[dealerVehicle].vehicleType - 7;
 
                     //Check PlayHaven for truck info
                     //If a truck is said to be purchased and
                     //VehicleBuy function is called, the money will fall in.
-                    vehiclePurchase.BuyVehicle(_product);
+                    vehiclePurchase.BuyVehicle(product);
                 }
                 else if (hit.collider.gameObject == dealerButton)
                 {
