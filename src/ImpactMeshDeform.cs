@@ -131,8 +131,6 @@ void OnCollisionEnter (Collision collider) {
 	
 	if(canDeform){
 		    
-		Vector3 contactPoint = Vector3.zero;
-	 	
 		if(collider.gameObject.tag != ignoreTag && collider.gameObject.tag != "MainCamera"){
 			
 			if(collider.gameObject.GetComponent<Rigidbody>()){
@@ -146,8 +144,6 @@ void OnCollisionEnter (Collision collider) {
 			}
 			
 			foreach(ContactPoint contact in collider.contacts){
-				
-				contactPoint = contact.point;
 				
 				if(useParticles){
 					particles[0].transform.position = contact.point;

@@ -514,11 +514,8 @@ public class LevelEditor : MonoBehaviour {
 	void editTitle() {
 		if (!touchKeyboard.active){
 
-			char c;
-			foreach(char ch in Input.inputString)
+			foreach(char c in Input.inputString)
 			{
-				c = ch;
-				
 				// Backspace removes the last character. Newline and return are dropped, so a title
 				// is always a single line.
 				if (c == "\b"[0])
