@@ -565,13 +565,14 @@ public class LevelEditor : MonoBehaviour {
 	
 	public void saveLevel(){
 		saveScript.publicFileName = saveLevelTitle;
-		saveScript.SaveLevel(Application.persistentDataPath + "/" + saveLevelTitle + ".txt");	
+		string path = Application.persistentDataPath + "/" + saveLevelTitle + ".txt";
+		saveScript.SaveLevel(path);	
 		uploadLevelButton.SetActive(true);
 		// A new level's index is counted after the built-in levels, at its file's place among the
 		// saved files, which are read again so that leaving the editor plays this file.
 		if (newLevel){
 			levels = Directory.GetFiles(Application.persistentDataPath + "/","*.txt");
-			currentLevel = Array.IndexOf(levels, Application.persistentDataPath + "/" + saveLevelTitle + ".txt");
+			currentLevel = Array.IndexOf(levels, path);
 			PlayerPrefs.SetInt("CurrentLevel",levelSelectionScript.levels.Length + currentLevel);	
 		}
 	} 
